@@ -6,7 +6,6 @@ public class BrakeTorqueSetter : UnityEngine.MonoBehaviour {
     /// </summary>
     public void Start() {
         if (((IRDSCarControllInput)transform.parent.GetComponent(typeof(IRDSCarControllInput))).GetCarPilot()) BrakedWheel.brakeTorque = 0.4f; else BrakedWheel.brakeTorque = 0.1f;
-        BrakedWheel.brakeTorque = 0f;
     }
     public void Update() {
     }
