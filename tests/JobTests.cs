@@ -1,41 +1,12 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>One test a job of shared/JOBS.md, played on the example host in a folder of its own.</summary>
-public class JobTests {
-    readonly string folder = Directory.CreateTempSubdirectory("game").FullName;
-    /// <summary>Boot with a seed whose menu draw shows no ad, then leave the Options screen of the first start.</summary>
-    static readonly string[] Menu = { "seed 2", "frames 7", "click btn_back" };
-    /// <summary>The menu, then track 1 with the default options: the player's SC1 against nine opponents.</summary>
-    static readonly string[] Race = Menu.Concat(new[] { "click btn_race", "click SELECT THIS TRACK", "click Start", "frames 10" }).ToArray();
-
-    string Play(params string[] commands) {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")) {
-            WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true };
-        using var host = Process.Start(start);
-        host.StandardInput.Write(string.Join("\n", commands) + "\n");
-        host.StandardInput.Close();
-        string output = host.StandardOutput.ReadToEnd().Replace("\r", "");
-        host.WaitForExit();
-        Assert.DoesNotContain("Exception", output);
-        return output;
-    }
-
-    string[] Lines(string[] prefix, params string[] commands) => Play(prefix.Concat(commands).ToArray()).Split('\n');
-
-    void Prefs(string text) => File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), text.Replace(' ', '\t'));
-    string Prefs() => File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")).Replace('\t', ' ');
-
-    /// <summary>The menu screens printed by `screen`, each starting at the exit button that every menu screen has.</summary>
-    static string[] Screens(string[] lines) => string.Join("\n", lines).Split("button btn_exit").Skip(1).ToArray();
-
+public class JobTests : Host {
     [Fact]
     public void BootStartsTheAdSdksAndLoadsTheMenuAfterATenthOfASecond() {
         var lines = Lines(new[] { "frames 5", "show loader", "frames 1" });
@@ -85,6 +56,7 @@ public class JobTests {
         var grid = lines.First(l => l.StartsWith("  IRDSLevelLoadVariables"));
         Assert.Contains("selectedCar=SC2 ", grid);
         Assert.DoesNotContain("SC2 D. Junior", grid);
+        Assert.Contains("SC1 D. Ironhead", grid);
         Assert.Contains("currCar=menuCar2(Clone)", lines.Last(l => l.StartsWith("  mainMenu")));
     }
 
