@@ -14,9 +14,8 @@ namespace UnityEngine {
         /// <summary>Scene builders by name: each makes the scene's objects and wires their fields.</summary>
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
-        public static Action<string> log = Console.WriteLine;
         public static bool quit;
-        public const float frameLength = 0.02f;
+        const float frameLength = 0.02f;
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static double time;
         internal static int frameCount;
@@ -43,7 +42,7 @@ namespace UnityEngine {
             try {
                 if (m.Invoke(target, null) is IEnumerator routine) StartCoroutine((MonoBehaviour)target, routine);
             } catch (TargetInvocationException e) {
-                log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
             }
         }
 
@@ -145,7 +144,7 @@ namespace UnityEngine {
         public static string loadedLevelName;
         public static void LoadLevel(string name) => Engine.levelToLoad = name;
         public static void Quit() => Engine.quit = true;
-        public static void OpenURL(string url) => Engine.log("OpenURL " + url);
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     /// <summary>Kept in a plain file in the working directory, written on each Set.</summary>
@@ -168,7 +167,7 @@ namespace UnityEngine {
     }
 
     public static class Debug {
-        public static void Log(object message) => Engine.log(message?.ToString());
+        public static void Log(object message) => Console.WriteLine(message);
     }
 
     public class WaitForSeconds {
