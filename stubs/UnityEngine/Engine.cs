@@ -31,9 +31,9 @@ namespace UnityEngine {
             public int frame;
         }
 
-        static List<MonoBehaviour> Behaviours(bool started) =>
-            objects.Where(go => go && go.active).SelectMany(go => go.components).OfType<MonoBehaviour>()
-                .Where(b => b && b.enabled && b.started == started).ToList();
+        static IEnumerable<MonoBehaviour> OnActiveObjects() => objects.Where(go => go && go.active).SelectMany(go => go.components).OfType<MonoBehaviour>();
+
+        static List<MonoBehaviour> Behaviours(bool started) => OnActiveObjects().Where(b => b && b.enabled && b.started == started).ToList();
 
         /// <summary>Calls the public method of that name with no parameters, if the behaviour has one.</summary>
         public static void Send(Component target, string method) {
@@ -73,8 +73,7 @@ namespace UnityEngine {
             time += Time.deltaTime;
             GUI.shown.Clear();
             GUI.seen.Clear();
-            var fresh = objects.Where(go => go && go.active).SelectMany(go => go.components).OfType<MonoBehaviour>().Where(b => !b.awoken).ToList();
-            foreach (var b in fresh) { b.awoken = true; Send(b, "Awake"); }
+            foreach (var b in OnActiveObjects().Where(b => !b.awoken).ToList()) { b.awoken = true; Send(b, "Awake"); }
             foreach (var b in Behaviours(false)) { b.started = true; Send(b, "Start"); }
             if (Time.timeScale > 0) {
                 SendAll("FixedUpdate");
