@@ -33,15 +33,11 @@ public class gameplayControl : MonoBehaviour
     private Rect windowRect;
     private Rect windowRect2;
     private Rect windowRect3;
-    public gameplayControl()
+    public virtual void Start()
     {
         windowRect = new Rect(Screen.width / 12, Screen.height / 12, Screen.width / 6 * 5, Screen.height / 6 * 5);
         windowRect2 = new Rect(Screen.width / 3, Screen.height / 3, Screen.width / 3, Screen.height / 3);
         windowRect3 = new Rect(0, 0, Screen.width, Screen.height);
-    }
-
-    public virtual void Start()
-    {
         statsScript = (IRDSStatistics)((IRDSStatistics)UnityEngine.Object.FindObjectOfType(typeof(IRDSStatistics))).GetComponent(typeof(IRDSStatistics));
         END = false;
         PAUSE = false;

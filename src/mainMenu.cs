@@ -42,13 +42,10 @@ public class mainMenu : MonoBehaviour {
 	public int range;
 	public Dictionary<string, object> vgOptions = new Dictionary<string, object>();
 	
-	public mainMenu(){
+	public void Awake(){
 		// The window fills the centre three quarters of the screen. Integer division floors before
 		// the multiply, so at 1280x720 the rect is x 160, y 90, w 960, h 540.
 		windowRect = new Rect(Screen.width/8, Screen.height/8, Screen.width/4*3, Screen.height/4*3);
-	}
-	
-	public void Awake(){
 		camMain.enabled = true;
 		camGarage.enabled = false;
 	}

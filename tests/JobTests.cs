@@ -20,6 +20,7 @@ public class JobTests : Host {
     public void MainMenuOpensOptionsFirstThenOffersRaceGarageOptionsAndExitQuits() {
         var screens = Screens(Lines(new[] { "seed 2", "frames 7", "screen", "click btn_back", "frames 1", "screen", "click btn_exit" }, "show menu"));
         Assert.Contains("label Options", screens[0]);
+        Assert.Contains("window 0 (x:160, y:90, width:960, height:540)", screens[0]);
         Assert.Contains("button btn_race\nbutton btn_garage\nbutton btn_options", screens[1]);
         Assert.Equal(2, screens.Length);
     }
@@ -111,6 +112,7 @@ public class JobTests : Host {
             "key Escape", "click btn_pause", "frames 1", "screen");
         var player = lines.Where(l => l.StartsWith("  IRDSCarControllerAI")).ToArray();
         Assert.Contains("label GAME PAUSED", lines);
+        Assert.Contains("window 1 (x:426, y:240, width:426, height:240)", lines);
         Assert.Contains("corneringSpeedFactor=0 ", player[0]);
         Assert.Contains("corneringSpeedFactor=1.48 ", player[1]);
         Assert.Equal(1, lines.Count(l => l == "label GAME PAUSED"));

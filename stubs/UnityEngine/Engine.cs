@@ -114,9 +114,18 @@ namespace UnityEngine {
         public static float timeScale = 1f;
     }
 
+    /// <summary>A 1280x720 screen. As in the engine, its size may not be read while a component is constructed.</summary>
     public static class Screen {
-        public static int width = 1280;
-        public static int height = 720;
+        internal static bool constructing;
+        public static int width => Size(1280);
+        public static int height => Size(720);
+        static int Size(int value) => constructing
+            ? throw new UnityException("the screen size is not allowed to be read in a MonoBehaviour constructor, read it in Awake or Start instead")
+            : value;
+    }
+
+    public class UnityException : Exception {
+        public UnityException(string message) : base(message) { }
     }
 
     public enum KeyCode { Escape = 27 }

@@ -35,7 +35,7 @@ namespace UnityEngine {
         public static bool Button(Rect position, Texture image) => Press(image.name);
         public static void Label(Rect position, Texture image, GUIStyle style) => shown.Add("label " + image.name);
         public static Rect Window(int id, Rect clientRect, Action<int> func, string text, GUIStyle style = null) {
-            shown.Add("window " + id);
+            shown.Add("window " + id + " " + clientRect);
             func(id);
             return clientRect;
         }

@@ -4,6 +4,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
     public class Object {
@@ -49,7 +51,16 @@ namespace UnityEngine {
         }
         public static GameObject Find(string name) => Engine.objects.Find(go => go && go.active && go.name == name);
         public Component AddComponent(Type type) {
-            var c = (Component)Activator.CreateInstance(type);
+            // As in the engine, a constructor that throws is logged and the component is kept as far as it got.
+            var c = (Component)RuntimeHelpers.GetUninitializedObject(type);
+            Screen.constructing = c is MonoBehaviour;
+            try {
+                type.GetConstructor(Type.EmptyTypes).Invoke(c, null);
+            } catch (TargetInvocationException e) {
+                Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+            } finally {
+                Screen.constructing = false;
+            }
             c.gameObject = this;
             components.Add(c);
             return c;
