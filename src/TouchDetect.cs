@@ -176,11 +176,11 @@ public class TouchDetect : MonoBehaviour
                     steerAngle = ((float)steerAngle + (touch.deltaPosition.x / 2));
                 else
                 {
-                    if (!(steerAngle <= 30))
+                    if (!(steerAngle < 30))
                         steerAngle = 29.9f;
                     else
                     {
-                        if (!(steerAngle >= (0 - 30)))
+                        if (!(steerAngle > (0 - 30)))
                             steerAngle = -29.9f;
                     }
                 }

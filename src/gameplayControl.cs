@@ -111,6 +111,7 @@ public class gameplayControl : MonoBehaviour
             s = "--:--";
         else
         {
+            time = Mathf.Round(time * 10) / 10;
             int min = (int)(time / 60);
             float sec = time % 60;
             sec = Mathf.Round(sec * 10) / 10;

@@ -608,15 +608,14 @@ public class mainMenu : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The pass walks down from the second-to-last index and swaps each slot with a lower index
+	/// The pass walks down from the last index and swaps each slot with an index at or below it
 	/// from Random.Range. When size is 1 the range is 0..0, so slot 0 swaps with itself.
 	/// </summary>
 	public void randomizeGrid (){
 		//randomize the elements
 		var size = levelScript.carsDrivers.Length;
-		size--;
 		for (; size>0;size--){
-			var indexToMoveIntoPosition = Random.Range(0, size-1);
+			var indexToMoveIntoPosition = Random.Range(0, size);
 			var element = levelScript.carsDrivers[size-1];
 			levelScript.carsDrivers[size-1] = levelScript.carsDrivers[indexToMoveIntoPosition];
 			levelScript.carsDrivers[indexToMoveIntoPosition] = element;

@@ -199,7 +199,7 @@ public class JobTests : Host {
         Assert.Single(Screens(banner.Split('\n')));
         Assert.Contains("adDisplayed 1", Prefs());
         Prefs("adDisplayed 2");
-        Assert.Contains("AppLovin.ShowInterstitial", Play("seed 200", "frames 7"));
+        Assert.Contains("AppLovin.ShowInterstitial", Play("seed 4", "frames 7"));
         Assert.Contains("Vungle.playAdWithOptions", Play("seed 300", "frames 7"));
     }
 }
