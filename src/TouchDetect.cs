@@ -32,7 +32,7 @@ public class TouchDetect : MonoBehaviour
     {
         fingerCount = 0;
         Touch touch = default(Touch);
-        // Wheel mode: only touches in the bottom quarter on the wheel's side count, and the last
+        // Wheel mode: only touches in the bottom half on the wheel's side count, and the last
         // matching touch is the one used.
         if (DATA.optSteerMode == 3)
         {
