@@ -42,9 +42,13 @@ namespace UnityEngine {
             try {
                 if (m.Invoke(target, null) is IEnumerator routine) StartCoroutine((MonoBehaviour)target, routine);
             } catch (TargetInvocationException e) {
-                Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                LogScriptException(e);
             }
         }
+
+        /// <summary>An exception thrown inside a script is logged as one line, as the engine's console shows it.</summary>
+        internal static void LogScriptException(TargetInvocationException e) =>
+            Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
 
         static void SendAll(string method) {
             foreach (var b in Behaviours(true)) if (b && b.enabled) Send(b, method);

@@ -57,7 +57,7 @@ namespace UnityEngine {
             try {
                 type.GetConstructor(Type.EmptyTypes).Invoke(c, null);
             } catch (TargetInvocationException e) {
-                Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                Engine.LogScriptException(e);
             } finally {
                 Screen.constructing = false;
             }
