@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -120,15 +119,15 @@ public class gameplayControl : MonoBehaviour
             // drops it.
             if (!(sec >= 10))
             {
-                result = RuntimeServices.op_Addition("0", result);
+                result = "0" + result;
             }
 
             if ((sec % 1) == 0)
             {
-                result = RuntimeServices.op_Addition(result, ".0");
+                result = result + ".0";
             }
 
-            s = RuntimeServices.op_Addition(RuntimeServices.op_Addition(min.ToString(), ":"), result);
+            s = min + ":" + result;
         }
 
         return s;
@@ -153,7 +152,7 @@ public class gameplayControl : MonoBehaviour
             {
                 GUILayout.BeginHorizontal(new GUILayoutOption[]{});
                 GUILayout.FlexibleSpace();
-                GUILayout.Label(RuntimeServices.op_Addition(i.ToString(), "."), new GUILayoutOption[] { GUILayout.Width(Screen.width / 15) });
+                GUILayout.Label(i + ".", new GUILayoutOption[] { GUILayout.Width(Screen.width / 15) });
                 GUILayout.Label(allDriversSorted[i - 1].GetDriverName(), new GUILayoutOption[] { GUILayout.Width(Screen.width / 6) });
                 if (allDriversSorted[i - 1].GetEndRace() == isTrue)
                     GUILayout.Label(convertTime(allDriversSorted[i - 1].GetTotalTime()), new GUILayoutOption[] { GUILayout.Width(Screen.width / 6) });
@@ -168,7 +167,7 @@ public class gameplayControl : MonoBehaviour
             GUILayout.FlexibleSpace();
             GUILayout.BeginHorizontal(new GUILayoutOption[]{});
             GUILayout.FlexibleSpace();
-            GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition("You won: ", cashWon.ToString()), "$"), new GUILayoutOption[]{});
+            GUILayout.Label("You won: " + cashWon + "$", new GUILayoutOption[]{});
             GUILayout.Space(Screen.width / 20);
             GUILayout.EndHorizontal();
             GUILayout.Space(Screen.height / 15);
