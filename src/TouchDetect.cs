@@ -35,10 +35,8 @@ public class TouchDetect : MonoBehaviour
         // matching touch is the one used.
         if (DATA.optSteerMode == 3)
         {
-            var __items_0 = Input.touches;
-            for (int __index_0 = 0; __index_0 < __items_0.Length; ++__index_0)
+            foreach (Touch nowTouch in Input.touches)
             {
-                Touch nowTouch = __items_0[__index_0];
                 if (DATA.optSteerPos == 1)
                 {
                     if (nowTouch.position.x > Screen.width / 2)
@@ -95,7 +93,7 @@ public class TouchDetect : MonoBehaviour
         {
             if (carDrivetrain.GetGear() == 1 || carDrivetrain.GetGear() == 2)
             {
-                if (BW && !(carControl.GetCarSpeed() >= 1))
+                if (BW && carControl.GetCarSpeed() < 1)
                 {
                     carDrivetrain.gearWanted = 0;
                 }
@@ -103,7 +101,7 @@ public class TouchDetect : MonoBehaviour
         }
         if (carDrivetrain.GetAutomatic() && carDrivetrain.GetGear() == 0)
         {
-            if (FW && !(carControl.GetCarSpeed() >= 1))
+            if (FW && carControl.GetCarSpeed() < 1)
             {
                 carDrivetrain.gearWanted = 2;
             }
@@ -114,28 +112,28 @@ public class TouchDetect : MonoBehaviour
         // to 0.03.
         if (TR && !TL)
         {      
-            if (!(steerInput >= 1))
-                steerInput = ((float)steerInput + 0.03f);
+            if (steerInput < 1)
+                steerInput += 0.03f;
             carControl.setSteerInput(steerInput);
         }
         else if (!TR && TL)
         {      
-            if (!(steerInput <= (0 - 1)))
-                steerInput = ((float)steerInput - 0.03f);
+            if (steerInput > -1)
+                steerInput -= 0.03f;
             carControl.setSteerInput(steerInput);
         }
         else
         {
             // Values inside ±0.1 snap to 0, so the 0.05 return step never oscillates around
             // centre.
-            if (!(steerInput < 0.1f))
+            if (steerInput >= 0.1f)
             {
                 steerInput -= 0.05f;
                 carControl.setSteerInput(steerInput);
             }
             else
             {
-                if (!(steerInput > -0.1f))
+                if (steerInput <= -0.1f)
                 {
                     steerInput += 0.05f;
                     carControl.setSteerInput(steerInput);
@@ -150,7 +148,7 @@ public class TouchDetect : MonoBehaviour
 
         // Tilt mode has a ±0.15 dead zone; beyond it the input is scaled by 1.5 and clamped, so x
         // = 0.4 steers 0.6.
-        if ((int)DATA.optSteerMode == 1)
+        if (DATA.optSteerMode == 1)
         {
             if (Input.acceleration.x >= 0.15f || Input.acceleration.x <= -0.15f)
             {
@@ -165,38 +163,38 @@ public class TouchDetect : MonoBehaviour
         // Wheel angle runs from -30 to 30 degrees and is divided by 30 for steer input. One finger
         // turns it by half the horizontal drag; otherwise it returns 2.6 per step and snaps to 0
         // inside ±3.
-        if ((int)DATA.optSteerMode == 3)
+        if (DATA.optSteerMode == 3)
         {
             if (fingerCount == 1)
             {
                 // The drag is added while inside ±30 and can overshoot; the next step pulls the
                 // angle back to ±29.9 so dragging can resume.
-                if (!(steerAngle >= 30) && !(steerAngle <= (0 - 30)))
-                    steerAngle = ((float)steerAngle + (touch.deltaPosition.x / 2));
+                if (steerAngle < 30 && steerAngle > -30)
+                    steerAngle += touch.deltaPosition.x / 2;
                 else
                 {
-                    if (!(steerAngle < 30))
+                    if (steerAngle >= 30)
                         steerAngle = 29.9f;
                     else
                     {
-                        if (!(steerAngle > (0 - 30)))
+                        if (steerAngle <= -30)
                             steerAngle = -29.9f;
                     }
                 }
             }
             else
             {
-                if (!(steerAngle <= 3))
-                    steerAngle = ((float)steerAngle - 2.6f);
+                if (steerAngle > 3)
+                    steerAngle -= 2.6f;
                 else
                 {
-                    if (!(steerAngle >= (0 - 3)))
-                        steerAngle = ((float)steerAngle + 2.6f);
+                    if (steerAngle < -3)
+                        steerAngle += 2.6f;
                     else
                         steerAngle = 0;
                 }
             }
-            carControl.setSteerInput((float)steerAngle / 30);
+            carControl.setSteerInput(steerAngle / 30);
         }
     }
 
@@ -245,22 +243,22 @@ public class TouchDetect : MonoBehaviour
         // Pivot is the centre of the wheel's label rect, which is a square a third of the screen
         // width wide. It is drawn three times the steer angle, so the full ±30 shows as ±90
         // degrees.
-        if ((int)DATA.optSteerPos == 1)
+        if (DATA.optSteerPos == 1)
         {
             pivotPoint = new Vector2(Screen.width / 1.6f + (Screen.width / 6), Screen.height / 1.4f + (Screen.width / 6));
-            if ((int)DATA.optSteerMode == 3)
+            if (DATA.optSteerMode == 3)
             {
-                GUIUtility.RotateAroundPivot((float)steerAngle * 3, pivotPoint);
-                GUI.Label(new Rect(Screen.width / 1.6f, Screen.height / 1.4f, (float)(Screen.width / 3), (float)(Screen.width / 3)), gui_wheel, wheelStyle);
+                GUIUtility.RotateAroundPivot(steerAngle * 3, pivotPoint);
+                GUI.Label(new Rect(Screen.width / 1.6f, Screen.height / 1.4f, Screen.width / 3, Screen.width / 3), gui_wheel, wheelStyle);
             }
         }
         else
         {
-            pivotPoint = new Vector2((float)(Screen.width / 33 + Screen.width / 6), Screen.height / 1.4f + (Screen.width / 6));
-            if ((int)DATA.optSteerMode == 3)
+            pivotPoint = new Vector2(Screen.width / 33 + Screen.width / 6, Screen.height / 1.4f + (Screen.width / 6));
+            if (DATA.optSteerMode == 3)
             {
-                GUIUtility.RotateAroundPivot((float)steerAngle * 3, pivotPoint);
-                GUI.Label(new Rect((float)(Screen.width / 33), Screen.height / 1.4f, (float)(Screen.width / 3), (float)(Screen.width / 3)), gui_wheel, wheelStyle);
+                GUIUtility.RotateAroundPivot(steerAngle * 3, pivotPoint);
+                GUI.Label(new Rect(Screen.width / 33, Screen.height / 1.4f, Screen.width / 3, Screen.width / 3), gui_wheel, wheelStyle);
             }
         }
     }

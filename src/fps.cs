@@ -34,7 +34,7 @@ public class fps : MonoBehaviour
         // Summing timeScale / deltaTime gives a rate that reads 0 while paused at timeScale 0.
         accum += Time.timeScale / Time.deltaTime;
         ++frames;
-        if (!(timeleft > 0))
+        if (timeleft <= 0)
         {
             GetComponent<GUIText>().text = (accum / frames).ToString("f2");
             timeleft = updateInterval;

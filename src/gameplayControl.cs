@@ -46,7 +46,6 @@ public class gameplayControl : MonoBehaviour
 
     public virtual void Update()
     {
-        bool i = true;
         if (Input.GetKeyDown(KeyCode.Escape) && !PAUSE)
         {
             PAUSE = true;
@@ -54,7 +53,7 @@ public class gameplayControl : MonoBehaviour
         }
 
         // finish must run just once, and END is the guard for that.
-        if (statsScript.GetCurrentCarEndRace() == i)
+        if (statsScript.GetCurrentCarEndRace())
         {
             if (!END)
             {
@@ -117,7 +116,7 @@ public class gameplayControl : MonoBehaviour
             string result = sec.ToString();
             // Seconds under 10 get a leading zero, and whole seconds get ".0" because ToString
             // drops it.
-            if (!(sec >= 10))
+            if (sec < 10)
             {
                 result = "0" + result;
             }
@@ -138,42 +137,41 @@ public class gameplayControl : MonoBehaviour
     /// </summary>
     public virtual void DoMyWindow(int windowID)
     {
-        bool isTrue = true;
         if (windowID == 0)
         {
             GUILayout.Space(Screen.height / 30);
-            GUILayout.BeginHorizontal(new GUILayoutOption[]{});
-            GUILayout.Label("Race results", new GUILayoutOption[]{});
+            GUILayout.BeginHorizontal();
+            GUILayout.Label("Race results");
             GUILayout.EndHorizontal();
             GUILayout.Space(Screen.height / 15);
-            GUILayout.BeginHorizontal(new GUILayoutOption[]{});
-            GUILayout.BeginVertical(new GUILayoutOption[] { GUILayout.Width(7 * (Screen.width / 10)) });
+            GUILayout.BeginHorizontal();
+            GUILayout.BeginVertical(GUILayout.Width(7 * (Screen.width / 10)));
             for (int i = 1; i <= allDriversSorted.Length; i++)
             {
-                GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
-                GUILayout.Label(i + ".", new GUILayoutOption[] { GUILayout.Width(Screen.width / 15) });
-                GUILayout.Label(allDriversSorted[i - 1].GetDriverName(), new GUILayoutOption[] { GUILayout.Width(Screen.width / 6) });
-                if (allDriversSorted[i - 1].GetEndRace() == isTrue)
-                    GUILayout.Label(convertTime(allDriversSorted[i - 1].GetTotalTime()), new GUILayoutOption[] { GUILayout.Width(Screen.width / 6) });
+                GUILayout.Label(i + ".", GUILayout.Width(Screen.width / 15));
+                GUILayout.Label(allDriversSorted[i - 1].GetDriverName(), GUILayout.Width(Screen.width / 6));
+                if (allDriversSorted[i - 1].GetEndRace())
+                    GUILayout.Label(convertTime(allDriversSorted[i - 1].GetTotalTime()), GUILayout.Width(Screen.width / 6));
                 else
-                    GUILayout.Label("--:--", new GUILayoutOption[] { GUILayout.Width(Screen.width / 6) });
+                    GUILayout.Label("--:--", GUILayout.Width(Screen.width / 6));
                 GUILayout.FlexibleSpace();
                 GUILayout.EndHorizontal();
             }
 
             GUILayout.EndVertical();
-            GUILayout.BeginVertical(new GUILayoutOption[] { GUILayout.Width(3 * (Screen.width / 10)) });
+            GUILayout.BeginVertical(GUILayout.Width(3 * (Screen.width / 10)));
             GUILayout.FlexibleSpace();
-            GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+            GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
-            GUILayout.Label("You won: " + cashWon + "$", new GUILayoutOption[]{});
+            GUILayout.Label("You won: " + cashWon + "$");
             GUILayout.Space(Screen.width / 20);
             GUILayout.EndHorizontal();
             GUILayout.Space(Screen.height / 15);
-            GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+            GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
-            if (GUILayout.Button(btn_ok, new GUILayoutOption[] { GUILayout.Width(Screen.width / 6), GUILayout.Height(Screen.width / 12) }))
+            if (GUILayout.Button(btn_ok, GUILayout.Width(Screen.width / 6), GUILayout.Height(Screen.width / 12)))
             {
                 DATA.levelToLoad = "mainMenu";
                 Application.LoadLevel("levelload");
@@ -189,20 +187,20 @@ public class gameplayControl : MonoBehaviour
         if (windowID == 1)
         {
             GUILayout.Space(Screen.height / 30);
-            GUILayout.BeginHorizontal(new GUILayoutOption[]{});
-            GUILayout.Label("GAME PAUSED", new GUILayoutOption[]{});
+            GUILayout.BeginHorizontal();
+            GUILayout.Label("GAME PAUSED");
             GUILayout.EndHorizontal();
             GUILayout.Space(Screen.height / 10);
-            GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+            GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
-            if (GUILayout.Button("GO", new GUILayoutOption[]{}))
+            if (GUILayout.Button("GO"))
             {
                 PAUSE = false;
                 Time.timeScale = 1f;
             }
 
             GUILayout.FlexibleSpace();
-            if (GUILayout.Button("Quit", new GUILayoutOption[]{}))
+            if (GUILayout.Button("Quit"))
             {
                 DATA.levelToLoad = "mainMenu";
                 Application.LoadLevel("levelload");

@@ -8,7 +8,6 @@ public class mixer : UnityEngine.MonoBehaviour {
     public IRDSWheel tireRLScript;
     public IRDSWheel tireRRScript;
     public void Start() {
-        bool autoDriveEnabled = true;
         // Retunes every 5 seconds, starting 5 seconds after Start.
         InvokeRepeating("adjust", 5f, 5f);
         controlScript = (gameplayControl)((gameplayControl)UnityEngine.Object.FindObjectOfType(typeof(gameplayControl))).GetComponent(typeof(gameplayControl));
@@ -26,7 +25,7 @@ public class mixer : UnityEngine.MonoBehaviour {
             tireRRScript.SetGrip(1.3f);
         }
         assistsON = false;
-        if (((IRDSCarControllInput)gameObject.GetComponent(typeof(IRDSCarControllInput))).GetCarPilot() && DATA.levelAutoDrive == autoDriveEnabled) assistsON = true;
+        if (((IRDSCarControllInput)gameObject.GetComponent(typeof(IRDSCarControllInput))).GetCarPilot() && DATA.levelAutoDrive) assistsON = true;
     }
     public void Update() {
     }
