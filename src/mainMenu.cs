@@ -34,7 +34,7 @@ public class mainMenu : MonoBehaviour {
 	private int optLaps;
 	private int optDifficulty;
 	private int optGridPos;
-	private bool optBrakeAssist;
+	private bool optAutoDrive;
 	private string playerName;
 	private string showMenu;
 	private Rect windowRect;
@@ -69,7 +69,7 @@ public class mainMenu : MonoBehaviour {
 		// Nine opponents fills every AI slot that setGrid builds: ten cars minus the player's car.
 		DATA.levelOpponents = 9;
 		optGridPos = 0;
-		optBrakeAssist = false;
+		optAutoDrive = false;
 		driverNames = new string[10];
 		driverNames[0] = "D. Ironhead";
 		driverNames[1] = "D. Junior";
@@ -379,12 +379,12 @@ public class mainMenu : MonoBehaviour {
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Auto Drive", GUILayout.Width(Screen.width/4), GUILayout.Height(Screen.height/10));
 			if (GUILayout.Button(btn_back, GUILayout.Width(Screen.width/10), GUILayout.Height (Screen.height/10)))
-			optBrakeAssist = false;
-			if (optBrakeAssist)
+			optAutoDrive = false;
+			if (optAutoDrive)
 			GUILayout.Label("ON", GUILayout.Width(Screen.width/6), GUILayout.Height(Screen.height/10));
 			else GUILayout.Label("OFF", GUILayout.Width(Screen.width/6), GUILayout.Height(Screen.height/10));
 			if (GUILayout.Button(btn_next, GUILayout.Width(Screen.width/10), GUILayout.Height (Screen.height/10))){
-				optBrakeAssist = true;
+				optAutoDrive = true;
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.FlexibleSpace();
@@ -395,9 +395,9 @@ public class mainMenu : MonoBehaviour {
 				levelScript.numberOfAiCars = DATA.levelOpponents;
 				levelScript.laps = optLaps;
 				DATA.difficulty = optDifficulty;
-				levelScript.autoBrake = optBrakeAssist;
-				levelScript.autoThrottle = optBrakeAssist;
-				DATA.levelAutoDrive = optBrakeAssist;
+				levelScript.autoBrake = optAutoDrive;
+				levelScript.autoThrottle = optAutoDrive;
+				DATA.levelAutoDrive = optAutoDrive;
 				DATA.levelLaps = optLaps;
 				// The scene name is built from the track number. Track 3 gives "rt3".
 				DATA.levelToLoad = "rt"+trackSelector;
@@ -591,15 +591,15 @@ public class mainMenu : MonoBehaviour {
 		levelScript.assignCarsToAIDrivers = true;
 		levelScript.selectedCar = "SC"+ DATA.selectedCar;
 		int carnr = 1;
-		int a = 0;
+		int slot = 0;
 		while (carnr < 11){
 			if (DATA.selectedCar != carnr){
-				levelScript.carsDrivers[a].car = "SC"+carnr;
+				levelScript.carsDrivers[slot].car = "SC"+carnr;
 				// The driver name is picked by car number, so each car always gets the same
 				// driver.
-				levelScript.carsDrivers[a].driverName = driverNames[carnr-1];
+				levelScript.carsDrivers[slot].driverName = driverNames[carnr-1];
 				carnr ++;
-				a ++;
+				slot ++;
 			}else{
 				carnr ++;
 			}
